@@ -42,7 +42,7 @@ namespace UnityEngine {
             if (!File.Exists(file)) {
                 return null;
             }
-            asset = (Object)Activator.CreateInstance(type);
+            asset = ScriptableObject.CreateInstance(type);
             asset.name = Path.GetFileName(path);
             loaded[path] = asset;
             using (JsonDocument json = JsonDocument.Parse(File.ReadAllText(file))) {

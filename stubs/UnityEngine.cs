@@ -54,8 +54,8 @@ namespace UnityEngine {
     }
 
     public class ScriptableObject : Object {
-        public static T CreateInstance<T>() where T : ScriptableObject, new() {
-            return new T();
+        public static ScriptableObject CreateInstance(Type type) {
+            return (ScriptableObject)Activator.CreateInstance(type);
         }
     }
 

@@ -64,6 +64,7 @@ public class JobTests {
         scene.Dialog.NextButtonClicked();
         Assert.Equal("h ", scene.DialogText.text);
         scene.Dialog.NextButtonClicked();
+        Frames.Run(0.2f);
         Assert.Equal("h i j", scene.DialogText.text);
         scene.Dialog.NextButtonClicked();
         Frames.Run(4f);
