@@ -111,10 +111,6 @@ namespace UnityEngine {
             get { return gameObject.transform; }
         }
 
-        public T GetComponent<T>() where T : Component {
-            return gameObject.GetComponent<T>();
-        }
-
         internal virtual void SetRunning(bool on) {
         }
 
