@@ -27,7 +27,7 @@ namespace UnityEngine {
                 return new T[0];
             }
             return Directory.GetFiles(dir, "*.json", SearchOption.AllDirectories).OrderBy(f => f, StringComparer.Ordinal)
-                .Select(f => Load<T>(Path.GetRelativePath(root, f).Replace('\\', '/').Replace(".json", string.Empty))).ToArray();
+                .Select(f => Load<T>(Path.ChangeExtension(Path.GetRelativePath(root, f), null).Replace('\\', '/'))).ToArray();
         }
 
         /// <summary>

@@ -255,22 +255,17 @@ namespace UnityEngine {
     }
 
     public class Transform : Component {
-        private Vector3 local;
         public Transform parent;
+        public Vector3 localPosition;
         public Vector3 localEulerAngles;
         public Vector3 localScale = Vector3.one;
-
-        public Vector3 localPosition {
-            get { return local; }
-            set { local = value; }
-        }
 
         /// <summary>
         /// A parent moves its children; rotation and scale are left out.
         /// </summary>
         public Vector3 position {
-            get { return parent == null ? local : parent.position + local; }
-            set { local = parent == null ? value : value - parent.position; }
+            get { return parent == null ? localPosition : parent.position + localPosition; }
+            set { localPosition = parent == null ? value : value - parent.position; }
         }
     }
 
