@@ -33,24 +33,24 @@ public class RecipeData : ScriptableObject {
     /// of each of its tags, so duplicate requirements need as many matches.
     /// </summary>
     public bool DoesArrayContainIngredients(ItemData[] test) {
-        List<ItemData> l1 = new List<ItemData>();
+        List<ItemData> missingItems = new List<ItemData>();
         for (int i = 0; i < requiredItems.Length; i++) {
-            l1.Add(requiredItems[i]);
+            missingItems.Add(requiredItems[i]);
         }
-        List<TagData> l2 = new List<TagData>();
+        List<TagData> missingTags = new List<TagData>();
         for (int i = 0; i < requiredTags.Length; i++) {
-            l2.Add(requiredTags[i]);
+            missingTags.Add(requiredTags[i]);
         }
         for (int i = 0; i < test.Length; i++) {
-            if (l1.Contains(test[i])) {
-                l1.Remove(test[i]);
+            if (missingItems.Contains(test[i])) {
+                missingItems.Remove(test[i]);
             }
             for (int j = 0; j < test[i].Tags.Length; j++) {
-                if (l2.Contains(test[i].Tags[j])) {
-                    l2.Remove(test[i].Tags[j]);
+                if (missingTags.Contains(test[i].Tags[j])) {
+                    missingTags.Remove(test[i].Tags[j]);
                 }
             }
         }
-        return (l1.Count == 0 && l2.Count == 0);
+        return (missingItems.Count == 0 && missingTags.Count == 0);
     }
 }
