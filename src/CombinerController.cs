@@ -101,13 +101,13 @@ public class CombinerController : MonoBehaviour {
         if (resultSpot.CurrentItem != null) {
             return;
         }
-        int i = 0;
+        int ingredientCount = 0;
         for (int j = 0; j < placeSpots.Length; j++) {
             if (placeSpots[j].CurrentItem != null) {
-                i++;
+                ingredientCount++;
             }
         }
-        if (i < minimumIngredientsToCombine) {
+        if (ingredientCount < minimumIngredientsToCombine) {
             return;
         }
         busy = true;
