@@ -55,11 +55,11 @@ public class DialogController : MonoBehaviour {
 
     private void Update() {
         if (dialogTrack != null) {
-            Vector2 vector = Camera.main.WorldToViewportPoint(dialogTrack.transform.position);
+            Vector2 viewportPoint = Camera.main.WorldToViewportPoint(dialogTrack.transform.position);
             // Maps the speaker's viewport x, clamped to the screen, onto a tail offset of -430 to
             // 430. The corner sprite is used beyond 400 on either side, and it is mirrored on the
             // right.
-            float xpos = (Mathf.Clamp(vector.x, 0, 1) - 0.5f) * 860f;
+            float xpos = (Mathf.Clamp(viewportPoint.x, 0, 1) - 0.5f) * 860f;
             tailTransform.localScale = xpos > 0 ? new Vector3(-1, 1, 1) : Vector3.one;
             tailImage.sprite = Mathf.Abs(xpos) < 400f ? tailStraight : tailCorner;
             tailTransform.localPosition = Vector3.Lerp(tailTransform.localPosition, new Vector3(xpos, tailTransform.localPosition.y, tailTransform.localPosition.z), Time.deltaTime * 4f);
@@ -142,29 +142,28 @@ public class DialogController : MonoBehaviour {
     }
 
     /// <summary>
-    /// delay starts at 10 so the first word always plays a voice clip; after that a clip plays
-    /// every third word. For example, 7 words sound on words 1, 4 and 7.
+    /// wordsSinceVoice starts at 10 so the first word always plays a voice clip; after that a clip
+    /// plays every third word. For example, 7 words sound on words 1, 4 and 7.
     /// </summary>
     private IEnumerator RevealText() {
         dialog.text = string.Empty;
-        int delay = 10;
+        int wordsSinceVoice = 10;
         currentIndex = 0;
         while (currentIndex < brokenUpText.Length) {
             // Every word gets a trailing space. Doubled spaces produce empty words that still take
             // a tick.
             dialog.text += brokenUpText[currentIndex] + " ";
-            delay++;
-            if (delay >= 3) {
+            wordsSinceVoice++;
+            if (wordsSinceVoice >= 3) {
                 if (dialogTrack == monsterTransform) {
                     AudioManager.Instance.PlaySound(monsterVoice[UnityEngine.Random.Range(0, monsterVoice.Length)], monsterTransform.position, 0.35f);
                 } else if (dialogTrack == kingTransform) {
                     AudioManager.Instance.PlaySound(kingVoice[UnityEngine.Random.Range(0, kingVoice.Length)], kingTransform.position, 0.35f);
                 }
 
-                delay = 0;
+                wordsSinceVoice = 0;
             }
-            float t = timeBetweenWords;
-            yield return new WaitForSeconds(t);
+            yield return new WaitForSeconds(timeBetweenWords);
             currentIndex++;
         }
         readyToContinue = true;
