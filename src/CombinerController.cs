@@ -123,7 +123,7 @@ public class CombinerController : MonoBehaviour {
     /// </summary>
     private IEnumerator CombineInternal() {
         RecipeData recipe = GetBestRecipe();
-        Game.Instance.SentMonsterGraphic(MonsterController.GraphicTypes.Ponder);
+        Game.Instance.SetMonsterGraphic(MonsterController.GraphicTypes.Ponder);
         anim.Play();
         AudioManager.Instance.PlaySound(mixSound, transform.position, 1f);
         yield return new WaitForSeconds(secsBeforeDoingSwap);
@@ -152,12 +152,12 @@ public class CombinerController : MonoBehaviour {
             resultSpot.RecieveItem(possibleFailItems[UnityEngine.Random.Range(0, possibleFailItems.Length)]);
             AudioManager.Instance.PlaySound(spitSoundFailure, transform.position, 1f);
             yield return new WaitForSeconds(0.7f);
-            Game.Instance.SentMonsterGraphic(MonsterController.GraphicTypes.Sad);
+            Game.Instance.SetMonsterGraphic(MonsterController.GraphicTypes.Sad);
             Game.Instance.RunDialog(failDialog[UnityEngine.Random.Range(0, failDialog.Length)]);
             // Keeps the sad face up and the combiner busy while the fail dialog plays.
             yield return new WaitForSeconds(4f);
         }
-        Game.Instance.SentMonsterGraphic(MonsterController.GraphicTypes.Normal);
+        Game.Instance.SetMonsterGraphic(MonsterController.GraphicTypes.Normal);
         busy = false;
     }
 

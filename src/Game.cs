@@ -70,7 +70,7 @@ public class Game : MonoBehaviour {
         monster.LookAt(pos);
     }
 
-    public void SentMonsterGraphic(MonsterController.GraphicTypes type) {
+    public void SetMonsterGraphic(MonsterController.GraphicTypes type) {
         monster.SetGraphic(type);
     }
 
